@@ -1,7 +1,5 @@
 using Common;
 using GoapBrain;
-using Game;
-using Common.Math;
 
 namespace Game
 {
