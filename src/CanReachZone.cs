@@ -78,6 +78,6 @@ namespace Game
 			return null;
 		}
 
-		#endregion // GoapBrain.ComponentConditionResolver<Character>
+		#endregion // GoapBrain.ConditionResolver
 	}
 }
