@@ -109,9 +109,7 @@ namespace Game
 				{
 					// Deterministic mode returns the first usable slot in object-name, object and
 					// slot order.
-					var slots = data.Slots;
-
-					foreach (CharacterSlot slot in slots)
+					foreach (CharacterSlot slot in data.Slots)
 					{
 						if (!IsUsableSlot(slot))
 							continue;
