@@ -27,7 +27,7 @@ namespace Game
 		[Doc("Indicates if the object should be solved BY randomly iterating among available slots, once, or by iterating deterministically through slots")]
 		public NamedBool resolveRandomly { get; set; }
 
-		private string[] objects;
+		private string[] targetObjectNames;
 
 		private Tile currentTile;
 
@@ -67,9 +67,9 @@ namespace Game
 
 		private bool ResolveSlotRandomly(Zone zone)
 		{
-			for (int i = 0; i < objects.Length; i++)
+			for (int i = 0; i < targetObjectNames.Length; i++)
 			{
-				var objectsList = zone.GetObjects(objects[i]);
+				var objectsList = zone.GetObjects(targetObjectNames[i]);
 
 				if (objectsList == null)
 					continue;
@@ -98,9 +98,9 @@ namespace Game
 
 		private bool ResolveSlotDeterministically(Zone zone)
 		{
-			for (int i = 0; i < objects.Length; i++)
+			for (int i = 0; i < targetObjectNames.Length; i++)
 			{
-				var objectsList = zone.GetObjects(objects[i]);
+				var objectsList = zone.GetObjects(targetObjectNames[i]);
 
 				if (objectsList == null)
 					continue;
@@ -141,23 +141,23 @@ namespace Game
 
 		private void CacheObjectList()
 		{
-			if (objects == null)
+			if (targetObjectNames == null)
 			{
-				// The names are split once and then cleared, so objects must be built before
-				// objectNames is read again.
+				// The names are split once and then cleared, so targetObjectNames must be built
+				// before objectNames is read again.
 				Assertion.AssertNotEmpty(objectNames.Value);
-				objects = StringArraysPool.Request(objectNames.Value);
+				targetObjectNames = StringArraysPool.Request(objectNames.Value);
 				objectNames.Value = null;
 			}
 		}
 
 		protected bool ContainsOneOfTargetObjects(CharacterSlot slot)
 		{
-			// Ensures objects is built even if this is called before Resolve.
+			// Ensures targetObjectNames is built even if this is called before Resolve.
 			CacheObjectList();
-			for (int i = 0; i < objects.Length; i++)
+			for (int i = 0; i < targetObjectNames.Length; i++)
 			{
-				CharacterSlotEntry entry  = slot.GetEntry(objects[i]);
+				CharacterSlotEntry entry  = slot.GetEntry(targetObjectNames[i]);
 
 				if (entry == null)
 					continue;
